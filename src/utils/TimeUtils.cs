@@ -1,0 +1,22 @@
+using UnityEngine;
+using System;
+
+namespace utils
+{
+    public class TimeUtils
+    {
+
+        private static DateTime origin = new DateTime(1970, 1, 1);
+        /**
+            日期转成时间戳
+        **/
+        public static long timeStamp(DateTime utcTime)
+        {
+            // There are 10,000,000 ticks per second, so the result is whole seconds. Example: one
+            // day after the origin gives 86400.
+            long timeSpan = (utcTime.Ticks - origin.Ticks) / 10000000;
+            return timeSpan;
+
+        }
+    }
+}
