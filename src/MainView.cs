@@ -217,8 +217,8 @@ public class MainView : View
 			if (userCardVo != null) {
 				// The cell keeps only the first matching card. In selection mode, tapping the cell
 				// toggles that one cardId, so each slot can add at most one card to a redemption.
-				gameObject.setValue("hasCard", true);
-				gameObject.setValue("CardInfo", userCardVo);
+				UData.setValue(gameObject, "hasCard", true);
+				UData.setValue(gameObject, "CardInfo", userCardVo);
 
 				gameObject.GetComponent<UISprite> ().spriteName = string.Format ("icon_{0}_enable", (i + 1).ToString ("D2"));
 				
@@ -229,7 +229,7 @@ public class MainView : View
 				gameObject.transform.FindChild ("Num/Label_Num").GetComponent<UILabel> ().text = GetCardNum (list, showhasAward, i + 1).ToString();
 			}
 			else {
-				gameObject.setValue("hasCard", false);
+				UData.setValue(gameObject, "hasCard", false);
 				
 				gameObject.GetComponent<UISprite> ().spriteName = string.Format ("icon_{0}_disable", (i + 1).ToString ("D2"));
 			}
@@ -265,12 +265,12 @@ public class MainView : View
 
 	void ShowGetCard (GameObject card)
 	{
-		if (!card.getValue<bool>("hasCard")) {
+		if (!UData.getValue<bool>(card, "hasCard")) {
 			ComfirmDialogController.Instance.InitOneBtnDialog ("查看卡片", "您未获得该卡片");
 			return;
 		}
 
-		UserCardVo useCard = card.getValue<UserCardVo>("CardInfo");
+		UserCardVo useCard = UData.getValue<UserCardVo>(card, "CardInfo");
 		
 		ManagerPanel.transform.FindChild ("panel_gallery/CardImg").gameObject.SetActive (true);
 		ManagerPanel.transform.FindChild ("panel_gallery/CardImg").GetComponent<UITexture>().mainTexture 
@@ -365,12 +365,12 @@ public class MainView : View
 	
 	void SelectCard (GameObject card)
 	{
-		if (!card.getValue<bool>("hasCard")) {
+		if (!UData.getValue<bool>(card, "hasCard")) {
 			ComfirmDialogController.Instance.InitOneBtnDialog("选择卡片", "您未获得该卡片");
 			return;
 		}
 		
-		UserCardVo useCard = card.getValue<UserCardVo>("CardInfo");
+		UserCardVo useCard = UData.getValue<UserCardVo>(card, "CardInfo");
 		if (_selectCardList.Contains (useCard.cardId)) {
 			_selectCardList.Remove (useCard.cardId);
 			card.transform.FindChild ("choose").gameObject.SetActive (false);
@@ -820,14 +820,17 @@ public class MainView : View
 			break;
 		case "btn_share_weixin":
 			SaveCard(chooseSingelCard);
+			content["image"] = UFile.GetFileAdd("SaveCard.png");
 			ShareSDK.shareContent(PlatformType.WeChat, content, result);
 			break;
 		case "btn_share_pengyou":
 			SaveCard(chooseSingelCard);
+			content["image"] = UFile.GetFileAdd("SaveCard.png");
 			ShareSDK.shareContent(PlatformType.WeChatMoments, content, result);
 			break;
 		case "btn_share_weibo":
 			SaveCard(chooseSingelCard);
+			content["image"] = UFile.GetFileAdd("SaveCard.png");
 			ShareSDK.shareContent(PlatformType.SinaWeibo, content, result);
 			break;
 		default:
