@@ -27,14 +27,14 @@ public class HelpView : View
             {
                 i = i + 1;
             }
-            // Offsets past page 6 clamp to 6, but a negative offset maps to page 1, not 0.
+            // Offsets past page 6 clamp to 6, and a negative offset maps to page 0.
             if (i > 5)
             {
                 i = 6;
             }
             if (i < 0)
             {
-                i = 1;
+                i = 0;
             }
             // The dot is only switched when the page changes, and the toggle at currentStep is
             // cleared before the new one is set.
