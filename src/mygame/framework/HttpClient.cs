@@ -68,7 +68,7 @@ namespace mygame.framework
 			    (IRequestFilter filterInList) => filterInList.Priority <= filter.Priority);
 			
 			if (index < 0) {
-				index = 0;
+				index = this.mRequestFilters.Count;
 			}
 			
 			this.mRequestFilters.Insert (index, filter);
@@ -260,7 +260,8 @@ namespace mygame.framework
                 isConnectServer = true;
 			} else {
                 Debug.LogError(www.error);
-                if(UnityEngine.Application.internetReachability == NetworkReachability.NotReachable )
+                // No network, or no answer from the server at all: not connected.
+                if(UnityEngine.Application.internetReachability == NetworkReachability.NotReachable || www.responseHeaders.Count == 0)
                 {
                     isConnectServer = false;
                 }
