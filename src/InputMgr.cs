@@ -6,6 +6,7 @@ public class InputMgr : MonoBehaviour {
 	void Update() {
 		float h = Input.GetAxisRaw("Horizontal");
 		float v = Input.GetAxisRaw("Vertical");
+		if (Input.GetMouseButtonDown(0)) Messenger.Broadcast(EVENT_CLICK);
 		
 		// GetKey is true every frame while a key is held, so a held F1 to F6 rebroadcasts act_1 to
 		// act_6 each frame.

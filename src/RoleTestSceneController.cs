@@ -53,16 +53,13 @@ public class RoleTestSceneController : MonoBehaviour
 
     }
 
-    /// <summary>
-    /// act_1 and act_6 both send beckon.
-    /// </summary>
     void get1Input()
     {
         if (role_1 != null)
         {
             // Assumes role_1 carries a RoleCtrl; without one, GetComponent returns null and this
             // line throws.
-            role_1.GetComponent<RoleCtrl>().animator.SetInteger("order", beckon);
+            role_1.GetComponent<RoleCtrl>().animator.SetInteger("order", main);
         }
         if (role_2 != null)
         {

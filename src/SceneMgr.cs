@@ -88,7 +88,7 @@ public class SceneMgr : MonoBehaviour
         dic_bgm = new Dictionary<string, string>();
         dic_bgm.Add("XNM", "XNM&LX");
         dic_bgm.Add("TXJ", "TXJ&QE");
-        dic_bgm.Add("LLJ", "MS&YXC");
+        dic_bgm.Add("LLJ", "LLJ&YXC");
         dic_bgm.Add("LX", "XNM&LX");
         dic_bgm.Add("QC", "QC&QW");
         dic_bgm.Add("YXC", "LLJ&YXC");
