@@ -36,7 +36,7 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+        static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient(new HttpClientHandler { UseCookies = false });
         static int pending;
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
