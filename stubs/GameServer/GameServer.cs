@@ -182,7 +182,6 @@ public class GameServer : IDisposable
 
     public void Dispose()
     {
-        listener.Stop();
         listener.Close();
     }
 }
