@@ -49,6 +49,10 @@ public class JobTests
             string main = s.Do("network off", "click btn_enter");
             Assert.Contains("NameLabel \"未连接...\"", main);
             Assert.Contains("btn_login (disabled)", main);
+
+            s.Server.Dispose();
+            s.Player.Start("main");
+            Assert.Contains("NameLabel \"未连接...\"", s.Do("click btn_enter"));
         }
     }
 
