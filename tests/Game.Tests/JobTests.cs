@@ -236,6 +236,8 @@ public class JobTests
             Assert.DoesNotContain("bgm", lost);
             Assert.Contains("role XNM order=1", s.Do("click btn_spact"));
             Assert.Contains("role XNM order=5", s.Do("tap"));
+            Assert.DoesNotContain("canRotateHead", lost);
+            Assert.Contains("canRotateHead=true", s.Do("click btn_screen", "wait 2"));
 
             Assert.Contains("image_photo texture=", s.Do("click btn_shoot"));
             Assert.Contains("dialog_share", s.Do("click btn_share"));

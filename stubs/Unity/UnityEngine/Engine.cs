@@ -26,7 +26,6 @@ namespace UnityEngine
 
         /// <summary>Builds a scene by name; set by the player.</summary>
         public static Action<string> SceneBuilder;
-        public static string LoadedLevel { get; private set; }
         public static bool LevelPending { get { return pendingLevel != null; } }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -54,7 +53,6 @@ namespace UnityEngine
         /// <summary>Builds the first scene directly, as the program's start does.</summary>
         public static void StartScene(string name)
         {
-            LoadedLevel = name;
             SceneBuilder(name);
         }
 

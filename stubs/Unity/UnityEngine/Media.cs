@@ -119,10 +119,7 @@ namespace UnityEngine
         public bool IsName(string name) { return name == "Empty"; }
     }
 
-    public struct AnimatorTransitionInfo
-    {
-        public float normalizedTime;
-    }
+    public struct AnimatorTransitionInfo { }
 
     /// <summary>
     /// Parameters and layer weights. Every layer stays in a state named "Empty"; its

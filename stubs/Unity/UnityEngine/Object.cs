@@ -234,7 +234,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
         }
 
@@ -242,12 +241,6 @@ namespace UnityEngine
         {
             get { return mParent == null ? localRotation : mParent.rotation * localRotation; }
             set { localRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale

@@ -40,8 +40,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static string loadedLevelName { get { return Engine.LoadedLevel; } }
-
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         /// <summary>There is no renderer: writes a blank PNG of the screen's size.</summary>
@@ -71,7 +69,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, A, Space, Escape, Return, F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { None, A, F1, F2, F3, F4, F5, F6, LeftArrow, RightArrow, UpArrow, DownArrow }
 
     /// <summary>What the player's commands press, for one frame.</summary>
     public static class Input
@@ -135,7 +133,6 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + Uri.EscapeDataString(p.Value ?? "")));
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
     }
 
     /// <summary>Log lines go to the console (standard error).</summary>
