@@ -5,8 +5,9 @@
 # version the server offers.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build Game.csproj -nologo -v q -clp:NoSummary >&2
-dotnet build stubs/GameServer/GameServer.csproj -nologo -v q -clp:NoSummary >&2
+build() { out=$(dotnet build "$1" -nologo -v q 2>&1) || { echo "$out" >&2; exit 1; }; }
+build Game.csproj
+build stubs/GameServer/GameServer.csproj
 log=$(mktemp)
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll --port 0 --version "${GAME_SERVER_VERSION:-1.2.2.0}" \
   ${GAME_SERVER_COMPULSORY:+--compulsory} >"$log" &
