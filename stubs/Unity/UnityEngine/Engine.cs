@@ -226,12 +226,7 @@ namespace UnityEngine
                         f.SetValue(o, list);
                     }
                 }
-            if (o is MonoBehaviour) { ((MonoBehaviour)o).started = false; SetRoutines((MonoBehaviour)o); }
-        }
-
-        static void SetRoutines(MonoBehaviour b)
-        {
-            typeof(MonoBehaviour).GetField("routines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(b, new List<Routine>());
+            if (o is MonoBehaviour) ((MonoBehaviour)o).started = false;
         }
     }
 }
