@@ -11,6 +11,7 @@ public class ARController : Controller<ARController>
     private SceneMgr _sceneMgr;
     private ShootView _shootView;
     private PhotoView _photoView;
+    private Texture2D _photo;
 
     public void InitMain(SceneMgr sceneMgr)
     {
@@ -43,8 +44,6 @@ public class ARController : Controller<ARController>
         _photoView = new PhotoView();
         _photoView.setPhoto(tex);
     }
-
-    private Texture2D _photo;
 
     private void shareHandler()
     {
