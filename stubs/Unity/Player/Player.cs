@@ -181,7 +181,7 @@ public class Player
                 default: return "unknown command: " + words[0] + "\n";
             }
         }
-        catch (PlayerException e)
+        catch (Exception e)
         {
             return e.Message + "\n";
         }
