@@ -1,6 +1,6 @@
 // Stand-in for the game's server, which can't be had: HttpListener on 127.0.0.1 answering
 // /api/do.aspx?act=NAME with {"status":1,"result":{...}} or {"status":0,"result":{"desc":"..."}}.
-// State lives in memory: devices, accounts, cards per device, award claims.
+// State lives in memory: devices, accounts, cards per device, redeemed or not.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -22,7 +22,6 @@ public class GameServer : IDisposable
     readonly HashSet<string> devices = new HashSet<string>();
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     readonly Dictionary<string, List<Card>> cards = new Dictionary<string, List<Card>>();
-    readonly List<string> claims = new List<string>();
 
     public int Port { get; private set; }
     public string Version { get; set; }
@@ -149,7 +148,6 @@ public class GameServer : IDisposable
                     foreach (string field in new[] { "trueName", "birth", "address", "tel" })
                         if (string.IsNullOrEmpty(form[field])) { desc = "信息不完整"; return null; }
                     foreach (Card c in taken) c.hasAward = true;
-                    claims.Add(deviceId + ":" + form["awardType"] + ":" + form["cardList"]);
                     return new { awardType = need == 12 ? 1 : 2, cardList = ids };
                 }
             default:
