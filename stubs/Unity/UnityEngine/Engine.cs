@@ -225,6 +225,12 @@ namespace UnityEngine
                         foreach (object item in (IList)v) list.Add(item is Object && map.ContainsKey((Object)item) ? map[(Object)item] : item);
                         f.SetValue(o, list);
                     }
+                    else if (v is IDictionary && v.GetType().IsGenericType)
+                    {
+                        IDictionary dictionary = (IDictionary)Activator.CreateInstance(v.GetType());
+                        foreach (DictionaryEntry e in (IDictionary)v) dictionary.Add(e.Key, e.Value);
+                        f.SetValue(o, dictionary);
+                    }
                 }
             if (o is MonoBehaviour) ((MonoBehaviour)o).started = false;
         }
