@@ -56,7 +56,7 @@ public class HttpRequest
 	
 	private string encode (string param)
 	{
-        return param.Replace(" ", "%20").Replace(":","%3a");
+        return Uri.EscapeDataString(param);
 	}
 
 	private string makeUrl ()
