@@ -57,9 +57,10 @@ class PFile
 			// FileMode.Create replaces any existing file. A failure here is logged and swallowed,
 			// so callers get no signal. Folder creation above sits outside the try and can still
 			// throw.
-			FileStream stream = new FileStream(SavePath, FileMode.Create);			
-			stream.Write(data, 0, data.Length); 			
-            stream.Dispose();
+			using (FileStream stream = new FileStream(SavePath, FileMode.Create))
+			{
+				stream.Write(data, 0, data.Length);
+			}
 
             return;
         }
@@ -81,6 +82,10 @@ class PFile
         if (Directory.Exists(SavePath))
         {
 			Directory.Delete(SavePath, true);
+        }
+        else if (File.Exists(SavePath))
+        {
+            File.Delete(SavePath);
         }
      
 	}

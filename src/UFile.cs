@@ -25,9 +25,10 @@ class UFile
 		string SavePath = Path.Combine (Application.persistentDataPath, fileName);
 		try
 		{
-			FileStream stream = new FileStream(SavePath, FileMode.Create);			
-			stream.Write(data, 0, data.Length); 			
-			stream.Dispose();			
+			using (FileStream stream = new FileStream(SavePath, FileMode.Create))
+			{
+				stream.Write(data, 0, data.Length);
+			}
 		}
 		catch (Exception e)
 		{
@@ -78,9 +79,10 @@ class UFile
         // An existing file is replaced. Write errors are logged and swallowed.
         try
         {
-			FileStream stream = new FileStream(SavePath, FileMode.Create);			
-			stream.Write(data, 0, data.Length); 			
-            stream.Dispose();
+			using (FileStream stream = new FileStream(SavePath, FileMode.Create))
+			{
+				stream.Write(data, 0, data.Length);
+			}
 
             return;
         }
