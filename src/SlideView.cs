@@ -77,7 +77,7 @@ public class SlideView : View {
 
         // The row index comes from how far the clip has moved from where it started, e.g. a change
         // of 160 with cellHeight 80 gives row 2; indexes past the list end are ignored.
-        int count = Math.Abs((int)((GOPanel.clipOffset.y +offset) / height));
+        int count = Math.Abs((int)((GOPanel.clipOffset.y - offset) / height));
         if (count < list.Length) {
             Success(count);
             Controller<SlideController>.Instance.close();
