@@ -29,6 +29,7 @@ namespace utils
             screenShot.ReadPixels(rect, 0, 0);// 注：这个时候，它是从RenderTexture.active中读取像素
             screenShot.Apply();
 
+            camera.targetTexture = null;
             RenderTexture.active = null;
             GameObject.Destroy(rt);
 
