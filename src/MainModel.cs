@@ -45,8 +45,8 @@ public class MainModel : Model<MainModel>
 	public void SaveCardInfo(string deviceId, JsonData cards)
 	{
 		if (cards == null) {
-			// Clear works in place, so the saved file and _cardIsDirty stay unchanged.
-			awardCardList.Clear ();
+			// An empty list is assigned, so it is saved and the list is marked dirty.
+			awardCardList = new List<UserCardVo>();
 			return;
 		}
 		
@@ -58,7 +58,7 @@ public class MainModel : Model<MainModel>
 		}
 		else
 		{
-			awardCardList.Clear();
+			awardCardList = new List<UserCardVo>();
 		}
 	}
 
@@ -119,10 +119,11 @@ public class MainModel : Model<MainModel>
     {
         HttpClient.JsonAct("awardInput", changeForm, (GameResponse ret) =>
         {
-            // On failure only a log line is written: no dialog appears and callback does not run.
+            // On failure the reason is shown in a dialog and callback does not run.
             if (ret.status == 0)//失败
             {
                 Debug.Log(ret.result["desc"]);
+                Controller<ComfirmDialogController>.Instance.InitOneBtnDialog("兑奖失败", (string)ret.result["desc"], null);
                 return;
             }
             Controller<ComfirmDialogController>.Instance.InitOneBtnDialog("兑奖成功", "兑奖成功！", null);
@@ -138,7 +139,7 @@ public class MainModel : Model<MainModel>
     {
         // Names have minute resolution, so a second photo saved in the same minute overwrites the
         // first, because writeToAndroid uses FileMode.Create.
-        string fileName = System.DateTime.Now.ToString("yy-MM-dd-hh-mm") + ".jpg";
+        string fileName = System.DateTime.Now.ToString("yy-MM-dd-HH-mm") + ".jpg";
         UFile.writeToAndroid(fileName, img.EncodeToJPG());
     }
 }
