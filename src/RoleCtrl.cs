@@ -169,7 +169,7 @@ public class RoleCtrl : MonoBehaviour {
 			animator.SetFloat("rotate_y",current_rotate_y);
 			
 			//如果已经转到位了, 就表示准备好了 可以回收
-			if((target_rotate_x - current_rotate_x <= 0.05f) && (target_rotate_y - current_rotate_y <= 0.05f)){
+			if((Mathf.Abs(target_rotate_x - current_rotate_x) <= 0.05f) && (target_rotate_y - current_rotate_y <= 0.05f)){
 				//回收状态
 				animator.SetBool("huiShou",true);
 			}

@@ -113,6 +113,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public static float Abs(float v) { return v < 0f ? -v : v; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
