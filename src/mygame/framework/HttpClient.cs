@@ -150,7 +150,7 @@ namespace mygame.framework
 						response = JsonMapper.ToObject<GameResponse> (text);
 
 						// Fix the bad response from server
-						if (response == null && text.Length > 0 && !text.StartsWith("{")) {
+						if (response == null && text.IndexOf("{", StringComparison.Ordinal) > 0) {
 							Debug.LogError("HTTP response error: " + text );
 							text = text.Substring(text.IndexOf("{", StringComparison.Ordinal));
 							response = JsonMapper.ToObject<GameResponse> (text);
@@ -165,7 +165,9 @@ namespace mygame.framework
 				
 				context.Response = response;
 				
-				context.Request.Callback (response);
+				if (context.Request.Callback != null) {
+					context.Request.Callback (response);
+				}
 			});
 		}
 
@@ -267,6 +269,7 @@ namespace mygame.framework
                 }
 				error = "网络未连接";
 			}
+			www.Dispose();
 
 			if (callback != null) {
 				callback (text, error);
