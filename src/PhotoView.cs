@@ -53,13 +53,12 @@ public class PhotoView : View {
     }
 
     /// <summary>
-    /// The getter reads go without a null check, so reading it after Close throws while the setter
-    /// quietly does nothing.
+    /// After Close the getter reads false and the setter quietly does nothing.
     /// </summary>
     public bool visible {
 
         get {
-            return go.activeSelf;
+            return go != null && go.activeSelf;
         }
 
         set {

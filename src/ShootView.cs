@@ -90,7 +90,7 @@ public class ShootView : View {
     public bool visible {
 
         get {
-            return go.activeSelf;
+            return go != null && go.activeSelf;
         }
 
         set {
