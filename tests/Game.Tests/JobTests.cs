@@ -177,7 +177,10 @@ public class JobTests
             s.Do("click btn_sure", "type input_name Zhang", "type input_brith 2000-01-01");
             Assert.Contains("Label \"广东\"", s.Do("click poplist_province"));
             Assert.Contains("poplist_province\n          txt_data \"广东\"", s.Do("drag choose 0 16", "click choose"));
-            Assert.Contains("txt_data \"深圳市\"", s.Do("click poplist_city", "drag choose 0 16", "click choose"));
+            UIPanel list = Resources.Load<GameObject>("Prefab/UI/panel_poplist").transform.FindChild("background/Scroll View").GetComponent<UIPanel>();
+            list.clipOffset = new Vector2(0f, -40f);
+            try { Assert.Contains("txt_data \"深圳市\"", s.Do("click poplist_city", "drag choose 0 16", "click choose")); }
+            finally { list.clipOffset = Vector2.zero; }
             string done = s.Do("type input_street Road 1", "type input_phone 13800000000", "click btn_submit");
             Assert.Contains("\"兑奖成功！\"", done);
             Assert.All(s.Server.Cards(s.DeviceId), c => Assert.EndsWith("*", c));
@@ -216,8 +219,9 @@ public class JobTests
         {
             s.Do("click btn_enter");
             Assert.Contains("panel_shoot", s.Do("click btn_camera"));
-            string one = s.Do("target 01 found");
+            string one = s.Do("place 01 -1 0 0 0", "target 01 found");
             Assert.Contains("role XNM", one);
+            Assert.DoesNotContain("huiShou", one);
             Assert.Contains("btn_spact", one);
             Assert.DoesNotContain("card_target", one);
             string two = s.Do("target 04 found");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -112,8 +113,8 @@ public class RuleTests
     {
         HttpRequest plain = new HttpRequest("http://h/api?act=ver");
         Assert.Equal("http://h/api?act=ver", plain.FullUrl);
-        plain.QueryString["t"] = "a b:c";
-        Assert.Equal("http://h/api?act=ver&t=a%20b%3ac", plain.FullUrl);
+        plain.QueryString["t"] = "a b:c&d=e%#é";
+        Assert.Equal("http://h/api?act=ver&t=a%20b%3Ac%26d%3De%25%23%C3%A9", plain.FullUrl);
         HttpRequest bare = new HttpRequest("http://h/api");
         bare.QueryString["x"] = "1";
         bare.QueryString["y"] = "2";
@@ -180,6 +181,9 @@ public class RuleTests
             Assert.Equal("x", PFile.read("p/b.txt"));
             PFile.del("p");
             Assert.False(PFile.exist("p/b.txt"));
+            PFile.write("c.txt", "y");
+            PFile.del("c.txt");
+            Assert.False(PFile.exist("c.txt"));
             Assert.Null(PFile.read("p/b.txt"));
         }
     }
@@ -224,11 +228,16 @@ public class RuleTests
             Texture2D shot = CaptureUtils.CaptureScreenshot(Path.Combine(Application.persistentDataPath, "shot.png"));
             Assert.Equal(new[] { Screen.width, Screen.height }, new[] { shot.width, shot.height });
 
-            string before = DateTime.Now.ToString("yy-MM-dd-hh-mm") + ".jpg";
+            string before = DateTime.Now.ToString("yy-MM-dd-HH-mm") + ".jpg";
             Model<MainModel>.Instance.SavePhoto(shot);
-            string name = File.Exists(Path.Combine(Application.persistentDataPath, before)) ? before : DateTime.Now.ToString("yy-MM-dd-hh-mm") + ".jpg";
+            string name = File.Exists(Path.Combine(Application.persistentDataPath, before)) ? before : DateTime.Now.ToString("yy-MM-dd-HH-mm") + ".jpg";
             byte[] jpg = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, name));
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2));
+
+            Camera camera = new GameObject("cam").AddComponent<Camera>();
+            IEnumerator capture = CaptureUtils.CaptureCamera(camera, new Rect(0, 0, 4, 4));
+            while (capture.MoveNext()) { }
+            Assert.Null(camera.targetTexture);
         }
     }
 
@@ -333,12 +342,17 @@ public class RuleTests
             Assert.True(model._cardIsDirty);
             Assert.Equal("[{\"cardId\":\"04a\",\"hasInput\":true,\"hasAward\":false}]", UFile.read("dev1"));
 
+            model._cardIsDirty = false;
             model.SaveCardInfo("dev1", null);
             Assert.Empty(model.awardCardList);
-            Assert.Contains("04a", UFile.read("dev1"));
+            Assert.True(model._cardIsDirty);
+            Assert.Equal("[]", UFile.read("dev1"));
 
+            UFile.write("dev1", "[{\"cardId\":\"04a\",\"hasInput\":true,\"hasAward\":false}]");
             model.GetCardInfoFromLocal("dev1");
             Assert.Equal(4, model.awardCardList.Single().cardInfo);
+            model.SaveCardInfo("dev1", JsonParse.decode("[]"));
+            Assert.Equal("[]", UFile.read("dev1"));
             model.SaveCardInfo("dev1", JsonParse.decode("[{\"cardId\":\"11b\",\"hasInput\":true,\"hasAward\":true}]"));
             Assert.True(model.awardCardList.Single().hasAward);
         }
