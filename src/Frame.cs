@@ -8,26 +8,26 @@ public class Frame
 {
     public static void AddFrameEvent(Action callback)
     {
-        Singleton<FrameFrame>.Instance.AddFrame(callback);
+        Singleton<FrameRunner>.Instance.AddFrame(callback);
     }
 
     public static void RemoveFrameEvent(Action callback)
     {
-        Singleton<FrameFrame>.Instance.RemoveFrame(callback);
+        Singleton<FrameRunner>.Instance.RemoveFrame(callback);
     }
 
     public static void DelayCall(Action callback, int frame)
     {
-        Singleton<FrameFrame>.Instance.DelayCall(callback,frame);
+        Singleton<FrameRunner>.Instance.DelayCall(callback,frame);
     }
 }
 
-class FrameFrame : Singleton<FrameFrame>
+class FrameRunner : Singleton<FrameRunner>
 {
     List<Action> FrameList; 
     List<DelayCallItem> DelayList; 
 
-    public FrameFrame()
+    public FrameRunner()
     {
         FrameList = new List<Action>(20);
         DelayList = new List<DelayCallItem>(20);

@@ -20,9 +20,9 @@ public class MainController : Controller<MainController>
         _model = Model<MainModel>.Instance;
     }
 
-    public void ChangeLoginContent(string content,bool ableVale)
+    public void ChangeLoginContent(string content,bool enable)
     {
-        _view.ChangeLoginContent(content, ableVale);
+        _view.ChangeLoginContent(content, enable);
     }
 
 

@@ -103,8 +103,8 @@ public class MainView : View
 		
 	}
 	//修改MAiVIew Login的显示状态
-	public void ChangeLoginContent(string content, bool ableVale){
-		MainPanel.transform.FindChild ("btn_login").GetComponent<UIButton>().isEnabled = ableVale;
+	public void ChangeLoginContent(string content, bool enable){
+		MainPanel.transform.FindChild ("btn_login").GetComponent<UIButton>().isEnabled = enable;
 		MainPanel.transform.FindChild ("btn_login/NameLabel").gameObject.SetActive(true);
 		MainPanel.transform.FindChild ("btn_login/NameLabel").GetComponent<UILabel>().text = content;
 		MainPanel.transform.FindChild ("btn_login").GetComponent<UISprite> ().spriteName = null;
@@ -167,13 +167,13 @@ public class MainView : View
 		}
 		ManagerPanelToggle (false, true, false);
 		SetTitle ("查看卡片");
-		GameObject gird = ManagerPanel.transform.FindChild ("panel_gallery/canvas_card").gameObject;
-		if (!isdirty && gird.transform.childCount > 0) {
+		GameObject grid = ManagerPanel.transform.FindChild ("panel_gallery/canvas_card").gameObject;
+		if (!isdirty && grid.transform.childCount > 0) {
 			return;
 		}
 		
-		CreateCardGrid(gird, "gallery_card", list, false);
-		AddButtonEvent (gird);
+		CreateCardGrid(grid, "gallery_card", list, false);
+		AddButtonEvent (grid);
 	}
 
 	void CreateCardGrid (GameObject grid, string cardGOName, List<UserCardVo> list, bool showhasAward)
@@ -356,9 +356,9 @@ public class MainView : View
 		}
 		MainController.Instance.ShowCardView (
 			delegate(List<UserCardVo> list, bool isdirty) {
-				GameObject gird = ManagerPanel.transform.FindChild ("panel_award/panel_selecte_card/canvas_card").gameObject;
-				CreateCardGrid (gird, "select_card", list, true);
-				AddButtonEvent (gird);
+				GameObject grid = ManagerPanel.transform.FindChild ("panel_award/panel_selecte_card/canvas_card").gameObject;
+				CreateCardGrid (grid, "select_card", list, true);
+				AddButtonEvent (grid);
 			}
 		);
 	}
@@ -504,9 +504,9 @@ public class MainView : View
 		form.AddField ("tel", phone);
 		
 		
-		string massage = input.transform.FindChild ("input_massage").GetComponent<UIInput> ().value;
+		string message = input.transform.FindChild ("input_massage").GetComponent<UIInput> ().value;
 		
-		form.AddField ("message", massage);
+		form.AddField ("message", message);
 		
 		
 		// The cards are marked as redeemed and the selection is cleared only in the success

@@ -80,12 +80,12 @@ public class RoleCtrl : MonoBehaviour {
 			
 		}
 		
-		UpdateHeadleHeadRotate();
+		UpdateHeadRotate();
 		
 	}
 	
 	
-	private void UpdateHeadleHeadRotate(){
+	private void UpdateHeadRotate(){
 		
 		//角色的实时高度 (相机的地平面) = 原模型的基础高度 * 模型实时缩放的值
 		roleHeight = roleHeightOrigin * transform.localScale.y;

@@ -163,18 +163,18 @@ public class RoleEvents : MonoBehaviour {
 	public void showObj(string name){
 		GameObject obj = GameObject.Find(gameObject.name+"_"+name);
 		if(obj != null){
-			Renderer htmp = obj.renderer;
-			if(htmp != null){
-				htmp.enabled = true;
+			Renderer objRenderer = obj.renderer;
+			if(objRenderer != null){
+				objRenderer.enabled = true;
 			}
 			
-			Animator itmp = obj.GetComponent(typeof(Animator)) as Animator;
-			if(itmp != null){
-				itmp.Play(0);
+			Animator animator = obj.GetComponent(typeof(Animator)) as Animator;
+			if(animator != null){
+				animator.Play(0);
 			}
 			
-			MeshRenderer[] htmps = obj.GetComponentsInChildren<MeshRenderer>();
-			foreach(MeshRenderer renderer in htmps){
+			MeshRenderer[] renderers = obj.GetComponentsInChildren<MeshRenderer>();
+			foreach(MeshRenderer renderer in renderers){
 				renderer.enabled = true;	
 			}
 		}
@@ -183,14 +183,14 @@ public class RoleEvents : MonoBehaviour {
 	public void hideObj(string name){
 		GameObject obj = GameObject.Find(gameObject.name+"_"+name);
 		if(obj != null){
-			Renderer htmp = obj.renderer;
-			if(htmp != null){
-				htmp.enabled = false;
+			Renderer objRenderer = obj.renderer;
+			if(objRenderer != null){
+				objRenderer.enabled = false;
 			}
 			
 			// Only renderers are hidden; the object and any animator stay active.
-			MeshRenderer[] htmps = obj.GetComponentsInChildren<MeshRenderer>();
-			foreach(MeshRenderer renderer in htmps){
+			MeshRenderer[] renderers = obj.GetComponentsInChildren<MeshRenderer>();
+			foreach(MeshRenderer renderer in renderers){
 				renderer.enabled = false;	
 			}
 		}
@@ -209,23 +209,23 @@ public class RoleEvents : MonoBehaviour {
 	//显示隐藏 所得卡片结果
 	public void showResult(string name){
 		
-		GameObject tmp = null;
+		GameObject resultObj = null;
 		// Other names show nothing but still schedule hideResult.
 		switch(name){
 			case "win":
-				tmp = win;
+				resultObj = win;
 				break;
 			case "lose":
-				tmp = lose;
+				resultObj = lose;
 				break;
 		}
 		
-		if(tmp != null){
-			tmp.SetActive(true);
+		if(resultObj != null){
+			resultObj.SetActive(true);
 			
-			Animator itmp = tmp.GetComponent(typeof(Animator)) as Animator;
-			if(itmp != null){
-				itmp.Play(0);
+			Animator animator = resultObj.GetComponent(typeof(Animator)) as Animator;
+			if(animator != null){
+				animator.Play(0);
 			}
 		}
 		

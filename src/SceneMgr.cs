@@ -140,16 +140,16 @@ public class SceneMgr : MonoBehaviour
                     role2.castOrder(3);
 
                     // The int overload excludes the maximum, so each pick is 1, 2 or 3.
-                    int _r1 = UnityEngine.Random.Range(1, 4);
-                    int _r2 = UnityEngine.Random.Range(1, 4);
+                    int pick1 = UnityEngine.Random.Range(1, 4);
+                    int pick2 = UnityEngine.Random.Range(1, 4);
                     int result1 = 3;
                     int result2 = 3;
-                    if (_r1 == _r2)
+                    if (pick1 == pick2)
                     {
                         result1 = 3;
                         result2 = 3;
                     }
-                    else if (_r1 == _r2 - 1 || _r1 == 3 && _r2 == 1)
+                    else if (pick1 == pick2 - 1 || pick1 == 3 && pick2 == 1)
                     {
                         result1 = 1;
                         result2 = 2;
@@ -159,8 +159,8 @@ public class SceneMgr : MonoBehaviour
                         result1 = 2;
                         result2 = 1;
                     }
-                    role1.setJBC(_r1);
-                    role2.setJBC(_r2);
+                    role1.setJBC(pick1);
+                    role2.setJBC(pick2);
                     role1.setResult(result1);
                     role2.setResult(result2);
                 }
@@ -325,7 +325,7 @@ public class SceneMgr : MonoBehaviour
             yield return new WaitForSeconds(0.05f);
         }
 
-        Texture2D tex = CaptureUtils.CaptureScreenshot(path);
+        Texture2D tex = CaptureUtils.LoadScreenshot(path);
         Messenger.Broadcast<Texture2D>(EVENT_GET_PHOTO, tex);
     }
 

@@ -41,7 +41,7 @@ namespace utils
         /// 读取本地图片
         /// </summary>
         /// <param name="path">路径含文件名</param>
-        public static Texture2D CaptureScreenshot(string path)
+        public static Texture2D LoadScreenshot(string path)
         {
             // LoadImage resizes the texture to the file's dimensions, so the screen size set here
             // is only a starting size.

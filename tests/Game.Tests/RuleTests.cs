@@ -225,7 +225,7 @@ public class RuleTests
         using (Session s = new Session())
         {
             Application.CaptureScreenshot("shot.png");
-            Texture2D shot = CaptureUtils.CaptureScreenshot(Path.Combine(Application.persistentDataPath, "shot.png"));
+            Texture2D shot = CaptureUtils.LoadScreenshot(Path.Combine(Application.persistentDataPath, "shot.png"));
             Assert.Equal(new[] { Screen.width, Screen.height }, new[] { shot.width, shot.height });
 
             string before = DateTime.Now.ToString("yy-MM-dd-HH-mm") + ".jpg";

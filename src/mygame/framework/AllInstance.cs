@@ -9,12 +9,12 @@ namespace mygame.framework
         /// Shared store for every Model and Controller instance, keyed by a prefix plus the type
         /// name.
         /// </summary>
-        public Dictionary<string, object> Sht;
+        public Dictionary<string, object> Instances;
         public string Desc = "存储所有单例";
 
         public AllInstance()
         {
-            Sht = new Dictionary<string, object>(128);
+            Instances = new Dictionary<string, object>(128);
         }
     }
 }

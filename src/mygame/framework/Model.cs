@@ -18,12 +18,12 @@ namespace mygame.framework
             get
             {
                 string key = "ins_m_" + typeof(T).Name;
-                if (AllInstance.Instance.Sht.ContainsKey(key) == false)
+                if (AllInstance.Instance.Instances.ContainsKey(key) == false)
                 {
-                    AllInstance.Instance.Sht[key] = System.Activator.CreateInstance(typeof(T));
+                    AllInstance.Instance.Instances[key] = System.Activator.CreateInstance(typeof(T));
                 }
 
-                return (T)AllInstance.Instance.Sht[key];
+                return (T)AllInstance.Instance.Instances[key];
             }
         }
 

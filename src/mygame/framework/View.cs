@@ -13,19 +13,19 @@ namespace mygame.framework
         /// </summary>
         protected GameObject AddPanel(string prefabPath)
         {
-            GameObject rontObj;
+            GameObject rootObj;
             
             UIRoot root = Object.FindObjectOfType<UIRoot>();
             if (root == null)
             {
                 Object obj = Resources.Load("gui/UI Root");
-                rontObj = Object.Instantiate(obj) as GameObject;
+                rootObj = Object.Instantiate(obj) as GameObject;
 
-                rontObj.transform.localPosition = Vector3.zero;
-                rontObj.transform.localEulerAngles = Vector3.zero;
-				root = rontObj.GetComponent<UIRoot>();
+                rootObj.transform.localPosition = Vector3.zero;
+                rootObj.transform.localEulerAngles = Vector3.zero;
+				root = rootObj.GetComponent<UIRoot>();
             }
-			rontObj = root.gameObject;
+			rootObj = root.gameObject;
 
             Object prefab = Resources.Load(prefabPath);
 			GameObject uiobj = Object.Instantiate(prefab) as GameObject;
@@ -34,7 +34,7 @@ namespace mygame.framework
             // Finds the highest depth among panels on the root and its children, inactive ones
             // included. Starting at 0 means negative depths count as 0.
             int maxDepth = 0;
-            panels = rontObj.GetComponents<UIPanel>();
+            panels = rootObj.GetComponents<UIPanel>();
             for (int i = 0; i < panels.Length; i++)
             {
                 if (panels[i].depth > maxDepth)
@@ -43,7 +43,7 @@ namespace mygame.framework
                 }
             }
 
-            panels = rontObj.GetComponentsInChildren<UIPanel>(true);
+            panels = rootObj.GetComponentsInChildren<UIPanel>(true);
 
             for (int i = 0; i < panels.Length; i++)
             {
@@ -66,7 +66,7 @@ namespace mygame.framework
 
             // Setting parent keeps the world transform, so local scale, position and rotation are
             // reset afterwards.
-            uiobj.transform.parent = rontObj.transform;
+            uiobj.transform.parent = rootObj.transform;
             uiobj.transform.localScale = Vector3.one;
             uiobj.transform.localPosition = Vector3.zero;
             uiobj.transform.localEulerAngles = Vector3.zero;
