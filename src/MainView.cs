@@ -241,7 +241,6 @@ public class MainView : View
 
 	
 	int GetCardNum(List<UserCardVo> list,bool showhasAward,int CardInfo){
-		int num;
 		List<UserCardVo> resultList = list.FindAll (delegate(UserCardVo card) {
 			if (card.cardInfo == CardInfo) {
 				if (!showhasAward) {
@@ -254,9 +253,7 @@ public class MainView : View
 			return false;
 		});
 		
-		num = resultList.Count;
-		
-		return num;
+		return resultList.Count;
 	}
 	
 	static Color getColor(int r, int g, int b){
@@ -638,8 +635,7 @@ public class MainView : View
 	}
 	//保存图片
 	void SaveCard(int cardId = 1){
-		Texture2D tex;
-		tex = Resources.Load<Texture2D>("CardImg/"+cardId);
+		Texture2D tex = Resources.Load<Texture2D>("CardImg/"+cardId);
 		byte[] val = tex.EncodeToPNG();
 		// Every share button writes this same file name just before sharing, and the share content
 		// refers to it by that name.

@@ -168,7 +168,7 @@ public class RoleEvents : MonoBehaviour {
 				objRenderer.enabled = true;
 			}
 			
-			Animator animator = obj.GetComponent(typeof(Animator)) as Animator;
+			Animator animator = obj.GetComponent<Animator>();
 			if(animator != null){
 				animator.Play(0);
 			}
@@ -223,7 +223,7 @@ public class RoleEvents : MonoBehaviour {
 		if(resultObj != null){
 			resultObj.SetActive(true);
 			
-			Animator animator = resultObj.GetComponent(typeof(Animator)) as Animator;
+			Animator animator = resultObj.GetComponent<Animator>();
 			if(animator != null){
 				animator.Play(0);
 			}

@@ -101,8 +101,7 @@ class UFile
     {
         if (exist(fileName))
         {
-            string SavePath = Application.temporaryCachePath + "/" + SAVEDIR + "/" + fileName;
-            return SavePath;
+            return Application.temporaryCachePath + "/" + SAVEDIR + "/" + fileName;
         }
         return null;
     }
@@ -137,8 +136,7 @@ class UFile
     /// </summary>
     public static string path(string fileName)
     {
-        string SavePath = Application.temporaryCachePath + "/" + SAVEDIR + "/" + fileName;
-        return SavePath;
+        return Application.temporaryCachePath + "/" + SAVEDIR + "/" + fileName;
     }
 
     /// <summary>

@@ -16,8 +16,7 @@ public class UserCardVo  {
 	public int cardInfo{
 		get{
 			// The first two characters of cardId must be digits; a shorter or null id throws.
-			int key_code = int.Parse(cardId.Substring(0,2));
-			return key_code;
+			return int.Parse(cardId.Substring(0,2));
 		}
 	}
 	

@@ -46,9 +46,8 @@ namespace utils
             // LoadImage resizes the texture to the file's dimensions, so the screen size set here
             // is only a starting size.
             Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, false); //创建纹理文件
-            byte[] image = null;//图片数据
             // Throws if the file does not exist.
-            image = File.ReadAllBytes(path); //图片转数据
+            byte[] image = File.ReadAllBytes(path); //图片转数据
             tex.LoadImage(image); //读取图片数据
             return tex;
         }

@@ -12,10 +12,8 @@ namespace utils
         **/
         public static long timeStamp(DateTime utcTime)
         {
-            // There are 10,000,000 ticks per second, so the result is whole seconds. Example: one
-            // day after the origin gives 86400.
-            long timeSpan = (utcTime.Ticks - origin.Ticks) / 10000000;
-            return timeSpan;
+            // The result is whole seconds. Example: one day after the origin gives 86400.
+            return (utcTime.Ticks - origin.Ticks) / TimeSpan.TicksPerSecond;
 
         }
     }
