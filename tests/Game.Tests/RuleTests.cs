@@ -13,7 +13,7 @@ using UnityEngine;
 using utils;
 using Xunit;
 
-/// <summary>The calls the program offers its own code, and the rules the jobs rest on.</summary>
+/// <summary>The calls the program offers its own code, and the rules the game rests on.</summary>
 public class RuleTests
 {
     class Filter : IRequestFilter

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Each job of the game, driven as the player does.</summary>
-public class JobTests
+/// <summary>Each thing the game does, driven as the player does it.</summary>
+public class PlayTests
 {
     [Fact]
     public void Start_RegistersANewDeviceThenLogsInTheStoredOne()
